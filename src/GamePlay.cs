@@ -6,8 +6,6 @@ using UnityEngine.UI;
 using Firebase;
 using SIS;
 using UnityEngine.Advertisements;
-using BNG;
-using BoneCracker.Jailbreak;
 [AddComponentMenu("BoneCracker Games/Realistic Car Controller/AI/AI Controller")]
 public class GamePlay : MonoBehaviour
 {
@@ -25,8 +23,8 @@ public class GamePlay : MonoBehaviour
     public Missions[] _Missions = new Missions[2];
     [Header("Control&Cameras")]
     public GameObject carControls, driverControls, driverWalkPad, carCamera;
-    GameObject carActionCamera;
-    Transform TaxiSideLerpPosition;
+    public GameObject carActionCamera;
+    public Transform TaxiSideLerpPosition;
     [Header("Objects")]
     public GameObject[] Taxi;
     public GameObject driver;
