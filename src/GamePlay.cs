@@ -345,18 +345,18 @@ public class GamePlay : MonoBehaviour
     }
     public void AfterCheckPointCollect()
     {
-        // Last checkpoint reached: checkPointIndex equals Length - 1, so the stat adds one less
-        // than the number collected.
+        // Last checkpoint reached: checkPointIndex equals Length - 1, so the stat adds the index
+        // plus one, the number collected.
         if (_Missions[levelNo - 1].checkPoints.Length - 1 == checkPointIndex)
         {
             isDirectionalArrow = false;
             _taxiControls.dirctionalArrow.SetActive(false);
             if (_Missions[levelNo - 1].missionType == MissionType.ArrowBlue)
-                PlayerPrefs.SetInt("ArrowBlue", PlayerPrefs.GetInt("ArrowBlue") + checkPointIndex);
+                PlayerPrefs.SetInt("ArrowBlue", PlayerPrefs.GetInt("ArrowBlue") + checkPointIndex + 1);
             else if (_Missions[levelNo - 1].missionType == MissionType.GiftPack)
-                PlayerPrefs.SetInt("GiftPacks", PlayerPrefs.GetInt("GiftPacks") + checkPointIndex);
+                PlayerPrefs.SetInt("GiftPacks", PlayerPrefs.GetInt("GiftPacks") + checkPointIndex + 1);
             else if (_Missions[levelNo - 1].missionType == MissionType.TireCollection)
-                PlayerPrefs.SetInt("TireCollected", PlayerPrefs.GetInt("TireCollected") + checkPointIndex);
+                PlayerPrefs.SetInt("TireCollected", PlayerPrefs.GetInt("TireCollected") + checkPointIndex + 1);
 
             StartCoroutine(LevelUp());
 
@@ -377,8 +377,8 @@ public class GamePlay : MonoBehaviour
         if (box.CompareTag("BlackBox")) 
         {
             isBlackBoxFound = true;
-            // checkPointIndex is not advanced in box missions, so this adds its current value,
-            // normally 0.
+            // The found black box counts as one, for BlackBox and for the 350 bonus in LevelUp.
+            checkPointIndex++;
             PlayerPrefs.SetInt("BlackBox", PlayerPrefs.GetInt("BlackBox") + checkPointIndex);
         }
         StartCoroutine(LevelUp());
@@ -397,9 +397,13 @@ public class GamePlay : MonoBehaviour
             yield return new WaitForSeconds(0.02f);
         }
         yield return new WaitForSeconds(10f);
-        instruction_pnl.SetActive(false);
-        // Starts the mission automatically if the player has not done so during the instruction.
-        Play();
+        // Starts the mission automatically if the player has not done so (Play closes the panel)
+        // during the instruction.
+        if (instruction_pnl.activeSelf)
+        {
+            instruction_pnl.SetActive(false);
+            Play();
+        }
     }
 
     public void ConvertTimer()
@@ -435,12 +439,13 @@ public class GamePlay : MonoBehaviour
             carControls.SetActive(false);
             audioSource.volume = 0.2f;
             // Time stops only after a 1 s delay so the pause panel can animate in; resuming within
-            // that second lets TimeStop still fire.
+            // that second cancels it.
             Invoke("TimeStop", 1f);
         }
         else if (!pause)
         {
             pause = true;
+            CancelInvoke("TimeStop");
             Pause_pnl.SetActive(false);
             carControls.SetActive(true);
             audioSource.volume = 0.5f;
@@ -486,10 +491,9 @@ public class GamePlay : MonoBehaviour
                     timeBonus = Mathf.RoundToInt(_Missions[levelNo - 1].myTimer);
                     timeBonus_txt.text = timeBonus.ToString();
                     reward_txt.text = reward.ToString();
-                    checkPointBouns_txt.text = ("75X" + checkPointIndex);
-                    // Example: 50 + 37 s left + 75 x 4 = 387; the 75 bonus is per checkpoint
-                    // index, not per checkpoint collected.
-                    reward = reward + timeBonus + (75 * checkPointIndex);
+                    checkPointBouns_txt.text = ("75X" + (checkPointIndex + 1));
+                    // Example: 50 + 37 s left + 75 x 4 checkpoints collected = 387.
+                    reward = reward + timeBonus + (75 * (checkPointIndex + 1));
                     Score(reward);
                 }
                 else if (_Missions[levelNo - 1].missionType == MissionType.PakageDilevery)
@@ -511,9 +515,7 @@ public class GamePlay : MonoBehaviour
                     if (isBlackBoxFound)
                     {
                         checkPointBouns_txt.text = ("350X" + checkPointIndex);
-                        // The label reads 350X but the sum uses 75 per index, and the index stays
-                        // 0 in box missions.
-                        reward = reward + timeBonus + (75 * checkPointIndex);
+                        reward = reward + timeBonus + (350 * checkPointIndex);
                     }
                     else
                     {
@@ -524,9 +526,9 @@ public class GamePlay : MonoBehaviour
                 }
                 yield return new WaitForSeconds(0.01f);
                 LevelUp_pnl.SetActive(true);
-                // Disables every AudioSource, including this one; the next line changes only the
-                // volume, so the music stays disabled.
+                // Disables every AudioSource, then turns this one, the music, back on.
                 OffAllAudioSources();
+                GetComponent<AudioSource>().enabled = true;
                 GetComponent<AudioSource>().volume = 0.25f;
 
                 yield return new WaitForSeconds(1.5f);
@@ -539,9 +541,8 @@ public class GamePlay : MonoBehaviour
                 Debug.Log("Error! Level Up Panle Has Not Been Assign");
                 yield return new WaitForSeconds(0);
             }
+            firebase.f_base.AnalyticsLevelUp();
         }
-        // Logged even when the level had already failed and no win was paid.
-        firebase.f_base.AnalyticsLevelUp();
     }
 
     public IEnumerator LevelFail()
