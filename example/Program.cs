@@ -19,7 +19,7 @@ while (!Engine.HasQuit && (line = Console.ReadLine()) != null)
     var arg = words.Length > 1 ? words[1] : "";
     if (words[0] == "wait")
         Engine.Run(float.Parse(arg, CultureInfo.InvariantCulture));
-    else if (words[0] == "click" && game != null && typeof(GamePlay).GetMethod(arg) is { } button)
+    else if (words[0] == "click" && game != null && typeof(GamePlay).GetMethod(arg, Type.EmptyTypes) is { } button)
         button.Invoke(game, null);
     else if (words[0] == "enter" && game != null && Engine.Objects.FirstOrDefault(o => o.name == arg && o.activeInHierarchy) is { } target)
         Engine.Trigger(game.Taxi[game.taxiIndex], target);
