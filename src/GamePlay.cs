@@ -408,10 +408,9 @@ public class GamePlay : MonoBehaviour
 
     public void ConvertTimer()
     {
-        // Example: 125.7 s gives minutes 2 and seconds 5.7, shown as "02:06" because "00" rounds
-        // the value.
+        // Example: 125.7 s gives minutes 2 and seconds 5, shown as "02:05".
         float minutes = Mathf.Floor(_Missions[levelNo - 1].myTimer / 60);
-        float seconds = _Missions[levelNo - 1].myTimer % 60;
+        float seconds = Mathf.Floor(_Missions[levelNo - 1].myTimer % 60);
         string minuteS = minutes.ToString("00");
         string secondS = seconds.ToString("00");
         timerTxt.text = (minuteS + ":" + secondS);
@@ -447,7 +446,7 @@ public class GamePlay : MonoBehaviour
             pause = true;
             CancelInvoke("TimeStop");
             Pause_pnl.SetActive(false);
-            carControls.SetActive(true);
+            carControls.SetActive(_taxiControls.isDriverInCar);
             audioSource.volume = 0.5f;
             Time.timeScale = 1f;
         }

@@ -173,7 +173,7 @@ public class GameTests
         var g = Level(2);
         g.Play();
         Run(0.04f);
-        Assert.Equal("01:30", g.timerTxt.text);
+        Assert.Equal("01:29", g.timerTxt.text);
         g._Missions[1].myTimer = 61.4f;
         Run(0.02f);
         Assert.Equal("01:01", g.timerTxt.text);
@@ -352,6 +352,13 @@ public class GameTests
         Assert.False(g.Pause_pnl.activeSelf);
         Assert.Equal(1, Time.timeScale);
         Assert.Equal(0.5f, g.GetComponent<AudioSource>().volume);
+        // On foot the car controls stay hidden after resuming; in the car they come back.
+        Assert.False(g.carControls.activeSelf);
+        g.StartDriving();
+        g.CarControlOn();
+        g.PauseUnPause();
+        g.PauseUnPause();
+        Assert.True(g.carControls.activeSelf);
     }
 
     [Fact]
