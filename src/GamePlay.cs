@@ -86,7 +86,7 @@ public class GamePlay : MonoBehaviour
     Character driverCharacter;
     public Button buttons;
     public Button steering;
-    bool pause = true;
+    bool canPause = true;
     void Awake()
     {
         ins = this;
@@ -431,9 +431,9 @@ public class GamePlay : MonoBehaviour
     }
     public void PauseUnPause()
     {
-        if (pause)
+        if (canPause)
         {
-            pause = false;
+            canPause = false;
             Pause_pnl.SetActive(true);
             carControls.SetActive(false);
             audioSource.volume = 0.2f;
@@ -441,9 +441,9 @@ public class GamePlay : MonoBehaviour
             // that second cancels it.
             Invoke("TimeStop", 1f);
         }
-        else if (!pause)
+        else if (!canPause)
         {
-            pause = true;
+            canPause = true;
             CancelInvoke("TimeStop");
             Pause_pnl.SetActive(false);
             carControls.SetActive(_taxiControls.isDriverInCar);
